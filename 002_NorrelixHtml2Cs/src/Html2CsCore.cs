@@ -70,11 +70,11 @@ namespace Norrelix.Html2Cs
                 // Is Html Table Property
                 if (prop.PropertyType == tableType && prop.GetValue(this) != null)
                 {
-                    var list = prop.GetValue(this) as HtmlTableData;
+                    var table = prop.GetValue(this) as HtmlTableData;
                     string propertyName = prop.Name;
 
-                    string listData = GenerateHtmlTableList(list);
-                    html = html.Replace("%%" + propertyName + "%%", listData);
+                    string tableData = GenerateHtmlTable(table);
+                    html = html.Replace("%%" + propertyName + "%%", tableData);
                 }
 
                 // If Html Text
@@ -90,7 +90,7 @@ namespace Norrelix.Html2Cs
             return html;
         }
 
-        private string GenerateHtmlTableList(HtmlTableData data)
+        private string GenerateHtmlTable(HtmlTableData data)
         {
 
             string html = "<table " + data.TableStyle + ">";
