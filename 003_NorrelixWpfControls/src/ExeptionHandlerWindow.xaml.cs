@@ -20,7 +20,7 @@ namespace Norrelix.Wpf.Controls
     public partial class ExeptionHandlerWindow
     {
         private readonly List<string> _additionalEmailReceiver;
-        private readonly Assembly _executingAssembly;
+        private readonly Assembly _callingAssembly;
         private readonly string _filename;
         private readonly string _sender;
         private bool close;
@@ -31,23 +31,23 @@ namespace Norrelix.Wpf.Controls
             _additionalEmailReceiver = additionalEmailReceiver;
             InitializeComponent();
             Exception = e;
-            Closed += WExeptionHandler_Closed;
+            Closed += ExeptionHandlerWindow_Closed;
             // GetCallingAssembly reports the assembly that constructs this window, so the report
             // names the calling application rather than this library.
-            _executingAssembly = Assembly.GetCallingAssembly();
-            // The report must be generated after Exception and _executingAssembly are set, because
+            _callingAssembly = Assembly.GetCallingAssembly();
+            // The report must be generated after Exception and _callingAssembly are set, because
             // GenerateReport reads both.
             HtmlErrorReport = GenerateReport();
 
-            var CurrentDirectory = Directory.GetCurrentDirectory();
-            _filename = CurrentDirectory + "\\report.htm";
+            var currentDirectory = Directory.GetCurrentDirectory();
+            _filename = currentDirectory + "\\report.htm";
             // An older report in the current directory is replaced, so only the latest error is
             // kept on disk.
             if (File.Exists(_filename)) File.Delete(_filename);
             File.WriteAllText(_filename, HtmlErrorReport);
             // The viewer loads the saved file, so the page shown is exactly what was written to
             // _filename.
-            WebBrowserViewer.Source = new Uri(string.Format("file:///{0}/{1}", CurrentDirectory, "report.htm"));
+            WebBrowserViewer.Source = new Uri(string.Format("file:///{0}/{1}", currentDirectory, "report.htm"));
         }
 
         public string HtmlErrorReport { get; set; }
@@ -61,10 +61,10 @@ namespace Norrelix.Wpf.Controls
         {
             var html = new HtmlExeptionPage
             {
-                AppName = _executingAssembly.GetName().Name,
-                AppPath = _executingAssembly.Location,
-                AppVersion = _executingAssembly.GetName().Version.ToString(),
-                CLRVersion = _executingAssembly.ImageRuntimeVersion,
+                AppName = _callingAssembly.GetName().Name,
+                AppPath = _callingAssembly.Location,
+                AppVersion = _callingAssembly.GetName().Version.ToString(),
+                CLRVersion = _callingAssembly.ImageRuntimeVersion,
                 Date = DateTime.Now.ToString(CultureInfo.CurrentCulture),
                 ErrorMsg = Exception.Message,
                 Is64Bit = Environment.Is64BitOperatingSystem ? "Ja" : "Nein",
@@ -120,7 +120,7 @@ namespace Norrelix.Wpf.Controls
         /// Closing the window without sending shuts the application down; after a send, close is
         /// set first so Button_Click performs the single shutdown itself.
         /// </summary>
-        private void WExeptionHandler_Closed(object sender, EventArgs e)
+        private void ExeptionHandlerWindow_Closed(object sender, EventArgs e)
         {
             if (!close)
             {
@@ -161,7 +161,7 @@ namespace Norrelix.Wpf.Controls
             var receiver = new List<string>() { "support@reports.example" };
             if (_additionalEmailReceiver != null)
                 receiver.AddRange(_additionalEmailReceiver);
-            return await norrelix.SendHtmlEMail(_sender, receiver, "Fehler von " + _executingAssembly.GetName().Name,
+            return await norrelix.SendHtmlEMail(_sender, receiver, "Fehler von " + _callingAssembly.GetName().Name,
                 HtmlErrorReport);
         }
     }
