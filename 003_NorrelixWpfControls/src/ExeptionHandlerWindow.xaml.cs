@@ -92,8 +92,7 @@ namespace Norrelix.Wpf.Controls
                         html.ListStackTrace.Data.Add("Message: " + inner.Message);
                     if (!string.IsNullOrEmpty(inner.StackTrace))
                     {
-                        List<String> st = inner.StackTrace.Replace("\n", " ").Split('\r').ToList();
-                        html.ListStackTrace.Data.AddRange(st);
+                        html.ListStackTrace.Data.AddRange(inner.StackTrace.Replace("\n", " ").Split('\r'));
                     }
                     else
                         html.ListStackTrace.Data.Add("Kein Stacktrace in Exeption!");
@@ -136,7 +135,7 @@ namespace Norrelix.Wpf.Controls
             Mouse.OverrideCursor = Cursors.Wait;
             bool result = await SendEMail();
             Mouse.OverrideCursor = null;
-            if (result == true)
+            if (result)
             {
                 MessageBox.Show("Fehlerbericht wurde erfolgreich gesendet.", "Senden erfolgreich!",
                     MessageBoxButton.OK, MessageBoxImage.Asterisk);
